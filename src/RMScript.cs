@@ -78,7 +78,7 @@ public partial class RMScript : RandomMap {
     }
 
     public void TriggerEffect_PlayerDestroyAllUnits(int playerID) {
-        RandomMap.AddTriggerEffect("Player Destroy All Buildings");
+        RandomMap.AddTriggerEffect("Player Destroy All Units");
         RandomMap.SetTriggerEffectParamInt("Player", playerID);
     }
 
@@ -274,6 +274,34 @@ public partial class RMScript : RandomMap {
         RandomMap.SetTriggerEffectParam("Filename", filename);
     }
 
+    /// <summary>
+    /// Starts a new trigger with its flags as given. The conditions and effects added after it belong to it.
+    /// </summary>
+    public void CreateTrigger(string strName, bool flag1, bool flag2, bool flag3, int priority, bool flag4, bool flag5) {
+        RandomMap.AddTrigger(strName, flag1, flag2, flag3, priority, flag4, flag5);
+    }
+
+    public void TriggerCondition_PlayerUnitCount(int playerID, string strUnit, string strOp, int count) {
+        RandomMap.AddTriggerCondition("Player Unit Count");
+        RandomMap.SetTriggerConditionParamInt("PlayerID", playerID);
+        RandomMap.SetTriggerConditionParam("ProtoUnit", strUnit);
+        RandomMap.SetTriggerConditionParam("Oper", strOp);
+        RandomMap.SetTriggerConditionParamInt("Count", count);
+    }
+
+    public void TriggerCondition_Timer(float seconds) {
+        RandomMap.AddTriggerCondition("Timer");
+        RandomMap.SetTriggerConditionParamFloat("Seconds", seconds);
+    }
+
+    public void TriggerCondition_ArmyDistanceToPoint(int armyPlayerID, int armyID, string strPos, string strOp, float dist) {
+        RandomMap.AddTriggerCondition("Army Distance to Point");
+        RandomMap.SetTriggerConditionParamArmy("SrcArmy", armyPlayerID, armyID);
+        RandomMap.SetTriggerConditionParam("Point", strPos);
+        RandomMap.SetTriggerConditionParam("Oper", strOp);
+        RandomMap.SetTriggerConditionParamFloat("Distance", dist);
+    }
+
     public override void Main() {
         this.UtilsGT_PreInit();
 
@@ -422,6 +450,25 @@ public partial class RMScript : RandomMap {
     public Dictionary<string, RMScript.TerrainData> terrainList = new Dictionary<string, RMScript.TerrainData>();
     public Dictionary<RMScript.TerrainPickerRegionType, RMScript.AnimalCollective> animalList = new Dictionary<RMScript.TerrainPickerRegionType, RMScript.AnimalCollective>();
     private Class playerGroupingClass = new Class("player Grouping");
+    public string baseMix;
+    public string forestMix;
+
+    public enum ModifyProtoUnitFields {}
+    public enum TerrainPickerRegionType {}
+    public class AnimalCollective {}
+
+    public class TerrainData {
+        public string baseMix;
+        public string forestMix;
+    }
+
+    public class TechLevelSet {
+        public int tier;
+
+        public TechLevelSet(int tier) {
+            this.tier = tier;
+        }
+    }
 
     // --- GT_SiegeBlitz.cs ---
     private string m_PopupTextResourceBonus = "{61954}";
@@ -435,6 +482,7 @@ public partial class RMScript : RandomMap {
     /// </summary>
     private int m_TechStatusActive = 2;
     private int m_TechStatusObtainable = 1;
+    private int m_TechStatusUnobtainable = 0;
     /// <summary>
     /// Each table in this group has 8 rows. The row index lines up across m_TechData_Start,
     /// m_TechData_Age, m_TechData_ChampionAge and m_TechData_DummyAge, so a row added to or removed
@@ -467,4 +515,75 @@ public partial class RMScript : RandomMap {
     private readonly int _gtStartingPlayerLevel = 20;
     private int playerID = 1;
     private int enemyPlayerID = 2;
+
+    // --- UtilsGT.cs ---
+    public void UtilsGT_PreInit() {
+        this.terrainList["Greek Inland"] = new RMScript.TerrainData { baseMix = "greek_inland_base", forestMix = "greek_inland_forest" };
+    }
+
+    public void GetTerrain(string strName) {
+        RMScript.TerrainData terrain = this.terrainList[strName];
+        this.baseMix = terrain.baseMix;
+        this.forestMix = terrain.forestMix;
+    }
+
+    public void UtilsGT_Init() {
+        // The player starts at the tier that holds the starting level.
+        this.CreateTrigger("GT_Init_" + this._gtCurrentTrackingIndex++, true, true, true, 2, false, false);
+        this.TriggerEffect_QuestVarSet(this._gtPlayerTier, this._gtStartingPlayerLevel / this._gtLevelsPerTier);
+    }
+
+    // --- UtilsCH.cs ---
+    // The proto names for a player's civilization: its prefix joined to the rest of the scenario's name.
+    public string UtilsCH_GetCivPalintonon(int playerID) {
+        return RandomMap.GetPlayerCivPrefix(playerID) + "_Sie_Palintonon";
+    }
+
+    public string UtilsCH_GetCustomSiegeUnit(int playerID) {
+        return RandomMap.GetPlayerCivPrefix(playerID) + "_Sie_Ballista";
+    }
+
+    public string UtilsCH_GetCivUnitBuiltBy_CAV02(int playerID, int option1, int option2) {
+        return RandomMap.GetPlayerCivPrefix(playerID) + "_Cav_Hippikon";
+    }
+
+    public string UtilsCH_GetFortress(int playerID) {
+        return RandomMap.GetPlayerCivPrefix(playerID) + "_Bldg_Fortress";
+    }
+
+    public string UtilsCH_GetCustomSiegeBuilding(int playerID) {
+        return RandomMap.GetPlayerCivPrefix(playerID) + "_Bldg_SiegeWorkshop";
+    }
+
+    /// <summary>
+    /// After delay seconds, activates every start tech and the age techs of the tiers below tlSet's tier.
+    /// </summary>
+    public void UtilsCH_UpgradeTech(int playerID, RMScript.TechLevelSet tlSet, float delay) {
+        this.CreateTrigger("CH_" + this.m_CurrentCHTriggerIndex++, true, true, true, 2, false, false);
+        this.TriggerCondition_Timer(delay);
+        List<int> techIDs = new List<int>(this.m_TechData_Start);
+        for (int row = 0; row < this.m_TechData_Start.Length; row++) {
+            for (int column = 0; column < System.Math.Min(tlSet.tier - 1, 3); column++) {
+                techIDs.Add(this.m_TechData_Age[row, column]);
+                techIDs.Add(this.m_TechData_DummyAge[row, column]);
+            }
+        }
+        this.UtilsCH_SetTechStatus(playerID, techIDs, this.m_TechStatusActive);
+    }
+
+    public void UtilsCH_DisableAllCivTech(int playerID) {
+        this.CreateTrigger("CH_" + this.m_CurrentCHTriggerIndex++, true, true, true, 2, false, false);
+        this.UtilsCH_SetTechStatus(playerID, this.m_TechData_Start, this.m_TechStatusUnobtainable);
+        this.UtilsCH_SetTechStatus(playerID, this.m_TechData_Age, this.m_TechStatusUnobtainable);
+        this.UtilsCH_SetTechStatus(playerID, this.m_TechData_ChampionAge, this.m_TechStatusUnobtainable);
+        this.UtilsCH_SetTechStatus(playerID, this.m_TechData_DummyAge, this.m_TechStatusUnobtainable);
+    }
+
+    private void UtilsCH_SetTechStatus(int playerID, System.Collections.IEnumerable techIDs, int statusToSet) {
+        foreach (int techID in techIDs) {
+            if (techID != -1) {
+                this.TriggerEffect_SetTechStatus(playerID, techID, statusToSet);
+            }
+        }
+    }
 }
