@@ -562,8 +562,9 @@ public partial class RMScript : RandomMap {
         this.CreateTrigger("CH_" + this.m_CurrentCHTriggerIndex++, true, true, true, 2, false, false);
         this.TriggerCondition_Timer(delay);
         List<int> techIDs = new List<int>(this.m_TechData_Start);
+        int ageCount = System.Math.Min(tlSet.tier - 1, 3);
         for (int row = 0; row < this.m_TechData_Start.Length; row++) {
-            for (int column = 0; column < System.Math.Min(tlSet.tier - 1, 3); column++) {
+            for (int column = 0; column < ageCount; column++) {
                 techIDs.Add(this.m_TechData_Age[row, column]);
                 techIDs.Add(this.m_TechData_DummyAge[row, column]);
             }
