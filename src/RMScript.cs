@@ -362,7 +362,7 @@ public partial class RMScript : RandomMap {
         this.UtilsCH_UpgradeTech(5, tlSet, 0f);
         this.UtilsCH_DisableAllCivTech(1);
 
-        int armyId = RandomMap.CreateArmy(5, "P5_PaliArmy");
+        int palinArmyID = RandomMap.CreateArmy(5, "P5_PaliArmy");
         this.CreateTrigger("Palin_Replenish", true, true, true, 2, false, false);
         // Both conditions must hold: player 1 has fewer than 6 of the unit, and the 30-second
         // timer has elapsed. This caps reinforcements at a steady trickle rather than a flood.
@@ -371,27 +371,27 @@ public partial class RMScript : RandomMap {
         // Each firing deploys one unit at (40, 46) into player 5's army and then walks it to the
         // hand-over point. The count condition and the deploy both call
         // UtilsCH_GetCivPalintonon(1), so they track the same unit type.
-        this.TriggerEffect_ArmyDeploy(5, armyId, UtilsCH_GetCivPalintonon(1), RandomMap.GetTriggerLocationString(40f, 46f), 1, "false");
-        this.TriggerEffect_ArmyMove(5, armyId, RandomMap.GetTriggerLocationString(78f, 79f), "false");
+        this.TriggerEffect_ArmyDeploy(5, palinArmyID, UtilsCH_GetCivPalintonon(1), RandomMap.GetTriggerLocationString(40f, 46f), 1, "false");
+        this.TriggerEffect_ArmyMove(5, palinArmyID, RandomMap.GetTriggerLocationString(78f, 79f), "false");
         this.CreateTrigger("Palin_PlayerConvert", true, true, true, 2, false, false);
         // The distance check uses the same point (78, 79) that the move order targets. If one is
         // changed, change the other too, or the army never gets within 5 and is never converted.
-        this.TriggerCondition_ArmyDistanceToPoint(5, armyId, RandomMap.GetTriggerLocationString(78f, 79f), "<=", 5f);
-        this.TriggerEffect_ArmyConvert(5, armyId, 1);
+        this.TriggerCondition_ArmyDistanceToPoint(5, palinArmyID, RandomMap.GetTriggerLocationString(78f, 79f), "<=", 5f);
+        this.TriggerEffect_ArmyConvert(5, palinArmyID, 1);
 
-        int armyId2 = RandomMap.CreateArmy(5, "P5_BallistaArmy");
+        int ballistaArmyID = RandomMap.CreateArmy(5, "P5_BallistaArmy");
         this.CreateTrigger("Ballista_Replenish", true, true, true, 2, false, false);
         this.TriggerCondition_PlayerUnitCount(1, UtilsCH_GetCustomSiegeUnit(1), "<", 6);
         this.TriggerCondition_Timer(30f);
         // Ballistas spawn at (58, 62), a different point from the palintonons, but share the
         // destination.
-        this.TriggerEffect_ArmyDeploy(5, armyId2, UtilsCH_GetCustomSiegeUnit(1), RandomMap.GetTriggerLocationString(58f, 62f), 1, "false");
-        this.TriggerEffect_ArmyMove(5, armyId2, RandomMap.GetTriggerLocationString(78f, 79f), "false");
+        this.TriggerEffect_ArmyDeploy(5, ballistaArmyID, UtilsCH_GetCustomSiegeUnit(1), RandomMap.GetTriggerLocationString(58f, 62f), 1, "false");
+        this.TriggerEffect_ArmyMove(5, ballistaArmyID, RandomMap.GetTriggerLocationString(78f, 79f), "false");
         this.CreateTrigger("Ballista_PlayerConvert", true, true, true, 2, false, false);
         // Same hand-over point and radius as the palintonon army, so both siege streams converge
         // on (78, 79).
-        this.TriggerCondition_ArmyDistanceToPoint(5, armyId2, RandomMap.GetTriggerLocationString(78f, 79f), "<=", 5f);
-        this.TriggerEffect_ArmyConvert(5, armyId2, 1);
+        this.TriggerCondition_ArmyDistanceToPoint(5, ballistaArmyID, RandomMap.GetTriggerLocationString(78f, 79f), "<=", 5f);
+        this.TriggerEffect_ArmyConvert(5, ballistaArmyID, 1);
     }
 
     private void FinishMapVisuals() {
