@@ -343,12 +343,12 @@ public partial class RMScript : RandomMap {
         // Object replacements are registered before InitializeFromScenario runs, so they are
         // already in place when the scenario's objects are loaded. All replacements are keyed to
         // player 1's civilization.
-        RandomMap.AddObjectReplacement("Gr_Sie_Palintonon", UtilsCH_GetCivPalintonon(1));
-        RandomMap.AddObjectReplacement("Gr_Sie_Ballista", UtilsCH_GetCustomSiegeUnit(1));
+        RandomMap.AddObjectReplacement("Gr_Sie_Palintonon", UtilsCH_GetCivPalintonon(this.playerID));
+        RandomMap.AddObjectReplacement("Gr_Sie_Ballista", UtilsCH_GetCustomSiegeUnit(this.playerID));
         // The trailing 3 and 4 are passed through unchanged to the helper.
-        RandomMap.AddObjectReplacement("Gr_Cav_Hippikon", UtilsCH_GetCivUnitBuiltBy_CAV02(1, 3, 4));
-        RandomMap.AddObjectReplacement("Eg_Bldg_Fortress", UtilsCH_GetFortress(1));
-        RandomMap.AddObjectReplacement("Eg_Bldg_SiegeWorkshop", UtilsCH_GetCustomSiegeBuilding(1));
+        RandomMap.AddObjectReplacement("Gr_Cav_Hippikon", UtilsCH_GetCivUnitBuiltBy_CAV02(this.playerID, 3, 4));
+        RandomMap.AddObjectReplacement("Eg_Bldg_Fortress", UtilsCH_GetFortress(this.playerID));
+        RandomMap.AddObjectReplacement("Eg_Bldg_SiegeWorkshop", UtilsCH_GetCustomSiegeBuilding(this.playerID));
     }
 
     private void PostInitSetup(Class cSpawnerClass) {
@@ -360,38 +360,38 @@ public partial class RMScript : RandomMap {
         this.UtilsCH_UpgradeTech(3, tlSet, 0f);
         this.UtilsCH_UpgradeTech(4, tlSet, 0f);
         this.UtilsCH_UpgradeTech(5, tlSet, 0f);
-        this.UtilsCH_DisableAllCivTech(1);
+        this.UtilsCH_DisableAllCivTech(this.playerID);
 
         int palinArmyID = RandomMap.CreateArmy(5, "P5_PaliArmy");
         this.CreateTrigger("Palin_Replenish", true, true, true, 2, false, false);
         // Both conditions must hold: player 1 has fewer than 6 of the unit, and the 30-second
         // timer has elapsed. This caps reinforcements at a steady trickle rather than a flood.
-        this.TriggerCondition_PlayerUnitCount(1, UtilsCH_GetCivPalintonon(1), "<", 6);
+        this.TriggerCondition_PlayerUnitCount(this.playerID, UtilsCH_GetCivPalintonon(this.playerID), "<", 6);
         this.TriggerCondition_Timer(30f);
         // Each firing deploys one unit at (40, 46) into player 5's army and then walks it to the
         // hand-over point. The count condition and the deploy both call
-        // UtilsCH_GetCivPalintonon(1), so they track the same unit type.
-        this.TriggerEffect_ArmyDeploy(5, palinArmyID, UtilsCH_GetCivPalintonon(1), RandomMap.GetTriggerLocationString(40f, 46f), 1, "false");
+        // UtilsCH_GetCivPalintonon(this.playerID), so they track the same unit type.
+        this.TriggerEffect_ArmyDeploy(5, palinArmyID, UtilsCH_GetCivPalintonon(this.playerID), RandomMap.GetTriggerLocationString(40f, 46f), 1, "false");
         this.TriggerEffect_ArmyMove(5, palinArmyID, RandomMap.GetTriggerLocationString(78f, 79f), "false");
         this.CreateTrigger("Palin_PlayerConvert", true, true, true, 2, false, false);
         // The distance check uses the same point (78, 79) that the move order targets. If one is
         // changed, change the other too, or the army never gets within 5 and is never converted.
         this.TriggerCondition_ArmyDistanceToPoint(5, palinArmyID, RandomMap.GetTriggerLocationString(78f, 79f), "<=", 5f);
-        this.TriggerEffect_ArmyConvert(5, palinArmyID, 1);
+        this.TriggerEffect_ArmyConvert(5, palinArmyID, this.playerID);
 
         int ballistaArmyID = RandomMap.CreateArmy(5, "P5_BallistaArmy");
         this.CreateTrigger("Ballista_Replenish", true, true, true, 2, false, false);
-        this.TriggerCondition_PlayerUnitCount(1, UtilsCH_GetCustomSiegeUnit(1), "<", 6);
+        this.TriggerCondition_PlayerUnitCount(this.playerID, UtilsCH_GetCustomSiegeUnit(this.playerID), "<", 6);
         this.TriggerCondition_Timer(30f);
         // Ballistas spawn at (58, 62), a different point from the palintonons, but share the
         // destination.
-        this.TriggerEffect_ArmyDeploy(5, ballistaArmyID, UtilsCH_GetCustomSiegeUnit(1), RandomMap.GetTriggerLocationString(58f, 62f), 1, "false");
+        this.TriggerEffect_ArmyDeploy(5, ballistaArmyID, UtilsCH_GetCustomSiegeUnit(this.playerID), RandomMap.GetTriggerLocationString(58f, 62f), 1, "false");
         this.TriggerEffect_ArmyMove(5, ballistaArmyID, RandomMap.GetTriggerLocationString(78f, 79f), "false");
         this.CreateTrigger("Ballista_PlayerConvert", true, true, true, 2, false, false);
         // Same hand-over point and radius as the palintonon army, so both siege streams converge
         // on (78, 79).
         this.TriggerCondition_ArmyDistanceToPoint(5, ballistaArmyID, RandomMap.GetTriggerLocationString(78f, 79f), "<=", 5f);
-        this.TriggerEffect_ArmyConvert(5, ballistaArmyID, 1);
+        this.TriggerEffect_ArmyConvert(5, ballistaArmyID, this.playerID);
     }
 
     private void FinishMapVisuals() {
